@@ -81,12 +81,12 @@ public class GameUtil
 	{
 		get
 		{
-			return Common.GetInt (TOTAL_SCORE, 0);
+			return PlayerSetting.GetInt (TOTAL_SCORE, 0);
 		}
 
 		set
 		{
-			Common.SetInt (TOTAL_SCORE, value);
+			PlayerSetting.SetInt (TOTAL_SCORE, value);
 		}
 	}
 

@@ -108,6 +108,42 @@ public class UiControl : PersistentSingleton<UiControl> {
         });
     }
 
+    public void HideDialog(Dialog dialog, bool ok) {
+        // The reverse of ShowDialog: input stays off while the dialog leaves the way it came in.
+        EnableEventSystem(false);
+        dialog.OnHide();
+
+        var darkLayer = dialog.transform.parent.GetComponent<Image>();
+        Action callback = () => {
+            darkLayer.enabled = false;
+            // Cached dialogs are moved off screen for reuse; others are destroyed.
+            if (objectDict.ContainsKey(dialog.GetType().Name)) {
+                SetDialogPosition(dialog, HidePositionY, null);
+            } else {
+                Destroy(dialog.gameObject);
+            }
+            EnableEventSystem(true);
+            ActionUtil.Call(ok ? dialog.okCallback : dialog.cancelCallback);
+        };
+
+        var tweenType = LeanTweenType.easeInSine;
+        switch (dialog.tween) {
+            case DialogShowType.None:
+                callback();
+                break;
+
+            case DialogShowType.MoveTopDown:
+                MoveDialog(dialog, HidePositionY, tweenType, callback);
+                Fade(darkLayer, 1, 0, MOVE_DIALOG_TIME, tweenType, () => {});
+                break;
+
+            case DialogShowType.Scale:
+                ScaleDialog(dialog, Vector3.one, SMALL_DIALOG_SCALE * Vector3.one, tweenType, SCALE_DIALOG_TIME, callback);
+                Fade(darkLayer, 1, 0, SCALE_DIALOG_TIME, tweenType, () => {});
+                break;
+        }
+    }
+
     private void ScaleDialog(Dialog dialog, Vector3 from, Vector3 to, LeanTweenType tweenType, float time, Action callback) {
         RectTransform rect = dialog.content.GetComponent<RectTransform>();
         // Only the content scales; the root stays in place so the backdrop is not scaled.

@@ -1,9 +1,11 @@
 using UnityEngine;
+using UnityEngine.UI;
 using System;
+using System.Collections;
 using System.Collections.Generic;
 
 // utility for traditional development. Only common stuffs
-public static class CommonUtil
+public static class Common
 {
 	private const int HIDE_X = 10000;
 
@@ -18,7 +20,7 @@ public static class CommonUtil
 		}
 	}
 
-	public static void Active(GameObject go, bool active)
+	public static void SetActive(GameObject go, bool active)
 	{
 		if (go != null) {
 			go.SetActive (active);
@@ -42,6 +44,11 @@ public static class CommonUtil
 	public static GameObject AddChild(GameObject prefab, Transform parent)
 	{
 		return AddChild (prefab, parent, Vector3.zero, Vector3.zero, Vector3.one);
+	}
+
+	public static T AddChild<T>(T prefab, Transform parent) where T : Component
+	{
+		return AddChild (prefab.gameObject, parent).GetComponent<T> ();
 	}
 		
 	public static string Screenshot(string name)
@@ -88,7 +95,7 @@ public static class CommonUtil
 	/// Moves value toward target at speed per second without overshooting. When value equals target
 	/// it is left unchanged.
 	/// </summary>
-	public static void ToTarget(ref float value, float target, float speed)
+	public static void Follow(ref float value, float target, float speed)
 	{
 		if (value < target) {
 			value += speed * Time.deltaTime;
@@ -101,6 +108,37 @@ public static class CommonUtil
 				value = target;
 			}
 		}
+	}
+
+	/// <summary>
+	/// Draws an index with a chance in proportion to its weight, e.g. Rand (80, 15, 5).
+	/// </summary>
+	public static int Rand(params int[] weights)
+	{
+		var total = 0;
+		for (int i = 0; i < weights.Length; i++) {
+			total += weights [i];
+		}
+		var value = UnityEngine.Random.Range (0, total);
+		for (int i = 0; i < weights.Length; i++) {
+			value -= weights [i];
+			if (value < 0) {
+				return i;
+			}
+		}
+		return weights.Length - 1;
+	}
+
+	/// <summary>
+	/// Blinks the message for a moment, then clears the text.
+	/// </summary>
+	public static IEnumerator BlinkText(Text text, string message)
+	{
+		for (int i = 0; i < 6; i++) {
+			text.text = i % 2 == 0 ? message : "";
+			yield return new WaitForSeconds (0.2f);
+		}
+		text.text = "";
 	}
 
 	/// <summary>
