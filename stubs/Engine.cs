@@ -49,7 +49,6 @@ public sealed class GameObject : Object {
     internal bool self = true, prefab, kept;
     public Transform transform { get; }
 
-    public GameObject() : this("New Game Object") { }
     public GameObject(string name) : this(name, new Type[0]) { }
     public GameObject(string name, params Type[] components)
         : this(name, components.Contains(typeof(RectTransform)) ? new RectTransform() : new Transform()) {
@@ -115,9 +114,6 @@ public class Behaviour : Component {
 
 public class MonoBehaviour : Behaviour {
     public Coroutine StartCoroutine(IEnumerator routine) => Host.StartRoutine(this, routine);
-    public void StopCoroutine(Coroutine routine) {
-        if (routine != null) routine.done = true;
-    }
 }
 
 public class Transform : Component {
@@ -139,11 +135,8 @@ public class Transform : Component {
         get => p is null ? lr : p.rotation * lr;
         set => lr = p is null ? value : p.rotation.Inverse * value;
     }
-    public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value.x, value.y, value.z); }
-    public Transform parent { get => p; set => SetParent(value); }
+    public Transform parent => p;
     public Transform root => p is null ? this : p.root;
-    public int childCount => kids.Count;
-    public Transform GetChild(int index) => kids[index];
 
     public void SetParent(Transform parent) => SetParent(parent, true);
 
@@ -464,7 +457,6 @@ public static class PlayerPrefs {
     public static int GetInt(string key, int defaultValue = 0) => Values.TryGetValue(key, out var v) ? v : defaultValue;
     public static void SetInt(string key, int value) { Values[key] = value; Save(); }
     public static bool HasKey(string key) => Values.ContainsKey(key);
-    public static void DeleteKey(string key) { Values.Remove(key); Save(); }
     public static void DeleteAll() { Values.Clear(); Save(); }
 
     public static void Save() {

@@ -63,10 +63,9 @@ public class Collision {
 public class Rigidbody : Component {
     public RigidbodyConstraints constraints { get; set; }
     public Vector3 velocity { get; set; }
-    public float mass { get; set; } = 1;
 
-    // Away from the position lowered by upwardsModifier, fading out to radius (0: no fade).
-    // Only velocity changes: constraints are not applied and nothing moves.
+    // An impulse away from the position lowered by upwardsModifier, fading out to radius (0: no
+    // fade). Only velocity changes: constraints are not applied and nothing moves.
     public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius,
         float upwardsModifier, ForceMode mode) {
         var at = transform.position;
@@ -76,17 +75,11 @@ public class Rigidbody : Component {
             if (distance > explosionRadius) return;
             force *= 1 - distance / explosionRadius;
         }
-        var dv = (at - explosionPosition + new Vector3(0, upwardsModifier, 0)).normalized * force;
-        if (mode == ForceMode.Force || mode == ForceMode.Impulse) dv = dv / mass;
-        if (mode == ForceMode.Force || mode == ForceMode.Acceleration) dv = dv * Time.deltaTime;
-        velocity += dv;
+        velocity += (at - explosionPosition + new Vector3(0, upwardsModifier, 0)).normalized * force;
     }
 }
 
 [System.Flags]
-public enum RigidbodyConstraints {
-    None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezePosition = 14,
-    FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64, FreezeRotation = 112, FreezeAll = 126
-}
+public enum RigidbodyConstraints { None = 0, FreezePosition = 14, FreezeRotation = 112 }
 
-public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
+public enum ForceMode { Impulse = 1 }

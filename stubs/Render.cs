@@ -21,8 +21,6 @@ public class Renderer : Component {
         set => shared = instances = value;
     }
 
-    public Material material => materials.Length > 0 ? materials[0] : null;
-
     // A copy shares the materials in use, as in Unity.
     internal override void CopyFrom(Component src) {
         var r = (Renderer)src;
@@ -56,18 +54,14 @@ public class AudioClip : Object { }
 public class Sprite : Object { }
 
 public class AudioSource : Behaviour {
-    [NonSerialized] bool playing;
     public AudioClip clip { get; set; }
     public bool loop { get; set; }
-    public bool isPlaying => playing;
 
     public void Play() {
-        playing = clip != null;
         Console.WriteLine("[audio] play " + Name(clip));
     }
 
     public void Stop() {
-        playing = false;
         Console.WriteLine("[audio] stop " + Name(clip));
     }
 
