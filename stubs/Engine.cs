@@ -179,7 +179,7 @@ public sealed class WaitForSeconds : YieldInstruction {
 
 public sealed class Coroutine : YieldInstruction {
     internal MonoBehaviour owner;
-    internal Stack<IEnumerator> stack = new();
+    internal IEnumerator routine;
     internal object wait;
     internal float until;
     internal int frame = -1; // frame of the last yield
@@ -220,7 +220,7 @@ public static class Host {
             foreach (var b in all) {
                 if (!b.live || b.started) continue;
                 b.started = true;
-                if (Send(b, "Start") is IEnumerator e) b.StartCoroutine(e);
+                Send(b, "Start");
             }
             foreach (var b in all) {
                 if (b.live && b.started) Send(b, "Update");
@@ -329,33 +329,23 @@ public static class Host {
     // The first step runs at once; later ones after Update, once a frame at most.
     internal static Coroutine StartRoutine(MonoBehaviour owner, IEnumerator e) {
         if (!owner.gameObject.activeInHierarchy) return null; // Unity logs an error
-        var r = new Coroutine { owner = owner };
-        r.stack.Push(e);
+        var r = new Coroutine { owner = owner, routine = e };
         Step(r);
         if (!r.done) routines.Add(r);
         return r;
     }
 
     static void Step(Coroutine r) {
-        while (!r.done) {
-            if (r.wait is WaitForSeconds ? Time.time < r.until - 1e-4f
-                : r.wait is AsyncOperation op ? !op.isDone
-                : r.wait is Coroutine inner ? !inner.done
-                : r.frame >= frames) return;
-            r.wait = null;
-            var top = r.stack.Peek();
-            if (!top.MoveNext()) {
-                r.stack.Pop();
-                r.done = r.stack.Count == 0;
-            } else if (top.Current is IEnumerator nested) {
-                r.stack.Push(nested);
-            } else {
-                r.wait = top.Current;
-                r.frame = frames;
-                if (r.wait is WaitForSeconds w) r.until = Time.time + w.seconds;
-                return;
-            }
+        if (r.done || (r.wait is WaitForSeconds ? Time.time < r.until - 1e-4f
+            : r.wait is AsyncOperation op ? !op.isDone
+            : r.frame >= frames)) return;
+        if (!r.routine.MoveNext()) {
+            r.done = true;
+            return;
         }
+        r.wait = r.routine.Current;
+        r.frame = frames;
+        if (r.wait is WaitForSeconds w) r.until = Time.time + w.seconds;
     }
 }
 
@@ -435,7 +425,6 @@ static class Copier {
 public static class Resources {
     public static Object Load(string path) => Host.resources.TryGetValue(path, out var o) ? o : null;
     public static T Load<T>(string path) where T : Object => Load(path) as T;
-    public static ResourceRequest LoadAsync(string path) => new ResourceRequest { found = Load(path) };
     public static ResourceRequest LoadAsync<T>(string path) where T : Object => new ResourceRequest { found = Load<T>(path) };
 }
 

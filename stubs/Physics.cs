@@ -57,7 +57,6 @@ public class Collision {
     internal Collision(Collider other) { collider = other; }
     public Collider collider { get; }
     public GameObject gameObject => collider.gameObject;
-    public Transform transform => collider.transform;
 }
 
 public class Rigidbody : Component {

@@ -16,10 +16,7 @@ public class Renderer : Component {
     }
 
     // As in Unity, the first read gives this renderer its own copies of the shared materials.
-    public Material[] materials {
-        get => instances ??= Array.ConvertAll(shared, m => m == null ? null : Instantiate(m));
-        set => shared = instances = value;
-    }
+    public Material[] materials => instances ??= Array.ConvertAll(shared, m => m == null ? null : Instantiate(m));
 
     // A copy shares the materials in use, as in Unity.
     internal override void CopyFrom(Component src) {

@@ -62,11 +62,9 @@ public abstract class GameTest : IDisposable {
     /// <summary>
     /// An enemy hits the car; the game-over dialog has come in when this returns.
     /// </summary>
-    protected static EnemyControl Crash() {
-        var enemy = Free<EnemyControl>();
-        enemy.StartWave(Car.transform.position + new Vector3(0, 0, 2f));
+    protected static void Crash() {
+        Free<EnemyControl>().StartWave(Car.transform.position + new Vector3(0, 0, 2f));
         Host.Run(2f);
-        return enemy;
     }
 
     protected int Count(string line) {
