@@ -30,10 +30,10 @@ public class CustomButton : MonoBehaviour, IPointerDownHandler, IPointerUpHandle
     private void OnEnable() {
         // Restores scale and flags when re-enabled, since a tween cut short by disabling could
         // leave the button shrunk or locked.
-        Reset();
+        ResetState();
     }
 
-    private void Reset() {
+    private void ResetState() {
         transform.localScale = originScale;
         enableDown = true;
         enableUp = false;
@@ -55,8 +55,8 @@ public class CustomButton : MonoBehaviour, IPointerDownHandler, IPointerUpHandle
                 if (onClick != null) {
                     onClick.Invoke();
                 }
-                // Reset runs after onClick, so presses during the grow-back tween are ignored.
-                Reset();
+                // ResetState runs after onClick, so presses during the grow-back tween are ignored.
+                ResetState();
 
                 if (!disableSound && playSound != null) {
                     playSound();

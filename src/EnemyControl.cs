@@ -124,7 +124,7 @@ public class EnemyControl : ObjectPool
 		}
 
 		var rocketControl = other.GetComponent<RocketControl> ();
-		if (rocketControl != null) {
+		if (rocketControl != null && !explosion) {
 			Shoot ();
 		}
 	}

@@ -28,7 +28,7 @@ public class PatternLoop : MonoBehaviour
 	void Update()
 	{
 		if (speed > 0) {
-			for (int i = 0; i < patternCount; i++) {
+			for (int i = patternCount - 1; i >= 0; i--) {
 				var go = patternArray [i];
 				go.transform.Translate (0, 0, -speed * Time.deltaTime);
 

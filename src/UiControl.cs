@@ -357,6 +357,12 @@ public class UiControl : PersistentSingleton<UiControl> {
             layerDict.Add(key, null);
             EnableEventSystem(false);
             GetObject<T>("Layer", layerParent, (T obj) => {
+                // A layer hidden while it was loading, or loaded twice, is dropped.
+                if (!layerDict.ContainsKey(key) || layerDict[key] != null) {
+                    Destroy(obj.gameObject);
+                    EnableEventSystem(true);
+                    return;
+                }
                 obj.GetComponent<RectTransform>().anchoredPosition = Vector2.zero;
                 var layer = (Layer)obj;
                 layerDict[key] = layer;
@@ -369,10 +375,12 @@ public class UiControl : PersistentSingleton<UiControl> {
     public void HideLayer<T>() where T : Layer {
         var key = typeof(T).Name;
         if (layerDict.ContainsKey(key)) {
-            // A null entry for a layer still loading would throw here.
+            // A layer still loading has a null entry; its load drops it when it ends.
             var layer = layerDict[key];
-            layer.OnHide();
-            Destroy(layer.gameObject);
+            if (layer != null) {
+                layer.OnHide();
+                Destroy(layer.gameObject);
+            }
             layerDict.Remove(key);
         }
     }

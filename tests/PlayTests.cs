@@ -74,7 +74,7 @@ public class PlayTests : GameTest {
         Host.Frame();
         Assert.Equal(z - Car.Speed * Host.FrameTime, tile.transform.position.z, 0.001);
         Assert.InRange(tiles[0].transform.position.z, -loop.patternLength, loop.patternLength);
-        for (var i = 2; i < tiles.Length; i++) {
+        for (var i = 1; i < tiles.Length; i++) {
             Assert.Equal(tiles[i - 1].transform.position.z + loop.patternLength, tiles[i].transform.position.z, 0.01);
         }
 

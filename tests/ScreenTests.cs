@@ -61,6 +61,18 @@ public class ScreenTests : GameTest {
         Host.Frame();
         Assert.True(layer == null);
         Assert.Null(ui.GetLayer<TestLayer>());
+
+        // Hidden while still loading: dropped when the load ends, or the newer show kept.
+        ui.ShowLayer<TestLayer>();
+        ui.HideLayer<TestLayer>();
+        Host.Run(0.1f);
+        Assert.Empty(ui.layerParent.GetComponentsInChildren<TestLayer>());
+        ui.ShowLayer<TestLayer>();
+        ui.HideLayer<TestLayer>();
+        ui.ShowLayer<TestLayer>();
+        Host.Run(0.1f);
+        Assert.Same(ui.GetLayer<TestLayer>(), ui.layerParent.GetComponentsInChildren<TestLayer>().Single());
+        Assert.True(ui.eventSystem.enabled);
     }
 
     [Fact]
