@@ -199,9 +199,9 @@ public static class PlayScene {
     }
 
     public static string State() {
-        var play = ReferenceSingleton<PlayControl>.Inst;
+        var play = PlayControl.Inst;
         if (play == null) return string.Format("t={0:F2} home", Time.time);
-        var car = ReferenceSingleton<CarControl>.Inst;
+        var car = CarControl.Inst;
         return string.Format("t={0:F2} state={1} speed={2:F1} x={3:F2} score={4} rockets={5}",
             Time.time, play.playState, car.Speed, car.transform.position.x, play.Score, play.RocketCount);
     }

@@ -22,7 +22,7 @@ public class Admob : PersistentSingleton<Admob>
 		if (loaded && GameUtil.EnableShowInterstitial ()) {
 			loaded = false;
 			Debug.Log ("Admob: interstitial shown");
-			PersistentSingleton<Analytic>.Inst.LogEvent (EventLogDefine.NEW_INTERSTITIAL);
+			Analytic.Inst.LogEvent (EventLogDefine.NEW_INTERSTITIAL);
 		}
 		GameUtil.EndCount++;
 	}

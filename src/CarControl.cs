@@ -52,7 +52,7 @@ public class CarControl : ReferenceSingleton<CarControl>
 		// Tweens from the current speed up to 40 over one second; the road only starts curving
 		// once that ends.
 		IncreaseSpeed (baseSpeed, () => {
-			ReferenceSingleton<CurvedControl>.Inst.playing = true;
+			CurvedControl.Inst.playing = true;
 		});
 	}
 
@@ -81,17 +81,17 @@ public class CarControl : ReferenceSingleton<CarControl>
 		// state.
 		carTurn.left = false;
 		carTurn.right = false;
-		if (ReferenceSingleton<PlayControl>.Inst.playState == PlayState.Play) {
-			carTurn.left = ReferenceSingleton<PlayControl>.Inst.IsLeft;
-			carTurn.right = ReferenceSingleton<PlayControl>.Inst.IsRight;
+		if (PlayControl.Inst.playState == PlayState.Play) {
+			carTurn.left = PlayControl.Inst.IsLeft;
+			carTurn.right = PlayControl.Inst.IsRight;
 		}
-		GameUtil.SetCurVect (meshRenderers, ReferenceSingleton<CurvedControl>.Inst.curVect);
+		GameUtil.SetCurVect (meshRenderers, CurvedControl.Inst.curVect);
 	}
 
 	void OnCollisionEnter(Collision collision)
 	{
 		// The GameOver check keeps a second collision in the same run from ending the game again.
-		if (!ReferenceSingleton<PlayControl>.Inst.GameOver) {
+		if (!PlayControl.Inst.GameOver) {
 			var go = collision.gameObject;
 			var enemy = go.GetComponent<EnemyControl> ();
 			// An enemy already exploding, for example from a rocket, cannot cause a crash.
@@ -100,7 +100,7 @@ public class CarControl : ReferenceSingleton<CarControl>
 				var position = (this.transform.position + go.transform.position) / 2f;
 				enemy.Explosion (position);
 				Explosion (position);
-				ReferenceSingleton<PlayControl>.Inst.EndGame ();
+				PlayControl.Inst.EndGame ();
 			}
 		}
 	}
@@ -116,16 +116,16 @@ public class CarControl : ReferenceSingleton<CarControl>
 	{
 		var coinControl = other.GetComponent<CoinControl> ();
 		if (coinControl != null) {
-			PersistentSingleton<SoundControl>.Inst.PlaySound ("coin");
+			SoundControl.Inst.PlaySound ("coin");
 			coinControl.Hide ();
 			// Coin types 0, 1 and 2 add 1, 2 and 5 points. Any other type plays the sound and
 			// hides the coin but scores nothing.
 			if (coinControl.CoinType == 0) {
-				ReferenceSingleton<PlayControl>.Inst.AddScore (1);
+				PlayControl.Inst.AddScore (1);
 			} else if (coinControl.CoinType == 1) {
-				ReferenceSingleton<PlayControl>.Inst.AddScore (2);
+				PlayControl.Inst.AddScore (2);
 			} else if (coinControl.CoinType == 2) {
-				ReferenceSingleton<PlayControl>.Inst.AddScore (5);
+				PlayControl.Inst.AddScore (5);
 			}
 		}
 	}

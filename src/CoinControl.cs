@@ -41,8 +41,8 @@ public class CoinControl : ObjectPool
 		if (IsVisible) {
 			coin.Rotate (0f, -360f * Time.deltaTime, 0f);
 			// Motion uses WaveControl.playing, which EndGame clears, so coins freeze on a crash.
-			if (ReferenceSingleton<WaveControl>.Inst.playing) {
-				transform.Translate (0, 0, -ReferenceSingleton<CarControl>.Inst.Speed * Time.deltaTime);
+			if (WaveControl.Inst.playing) {
+				transform.Translate (0, 0, -CarControl.Inst.Speed * Time.deltaTime);
 				if (transform.position.z < GamePlayConst.STOP_POSITION_Z) {
 					Hide ();
 				}

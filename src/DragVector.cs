@@ -77,7 +77,7 @@ public class DragVector : MonoBehaviour, IPointerDownHandler, IDragHandler, IPoi
 
 	private Vector2 GetViewportPoint(Vector2 position)
 	{
-		return PersistentSingleton<UiControl>.Inst.uiCamera.ScreenToViewportPoint(position);
+		return UiControl.Inst.uiCamera.ScreenToViewportPoint(position);
 	}
 
 	private void FollowFloat(ref float value, float target)

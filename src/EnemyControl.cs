@@ -64,7 +64,7 @@ public class EnemyControl : ObjectPool
 
 	private bool FrontEnemyTooClosed()
 	{
-		var listObject = ReferenceSingleton<WaveControl>.Inst.ListObject;
+		var listObject = WaveControl.Inst.ListObject;
 		for (int i = 0; i < listObject.Count; i++) {
 			if (listObject [i].GetComponent<EnemyControl> () != null) {
 				var otherPosition = listObject [i].transform.position;
@@ -101,14 +101,14 @@ public class EnemyControl : ObjectPool
 
 	void Update ()
 	{
-		if (IsVisible && ReferenceSingleton<PlayControl>.Inst.playState == PlayState.Play) {
+		if (IsVisible && PlayControl.Inst.playState == PlayState.Play) {
 			var factor = 1f;
 			if (isLucky) {
 				factor = 5f;
 			}
 			// An exploding car stops driving and just drifts back with the road.
-			var finalSpeed = IsExplosion ? 0f - ReferenceSingleton<CarControl>.Inst.Speed :
-				speed * factor - ReferenceSingleton<CarControl>.Inst.Speed;
+			var finalSpeed = IsExplosion ? 0f - CarControl.Inst.Speed :
+				speed * factor - CarControl.Inst.Speed;
 			transform.Translate (0, 0, finalSpeed * Time.deltaTime);
 			if (transform.position.z < GamePlayConst.STOP_POSITION_Z) {
 				Hide ();
@@ -131,11 +131,11 @@ public class EnemyControl : ObjectPool
 
 	private void Shoot()
 	{
-		PersistentSingleton<SoundControl>.Inst.PlaySound ("gameover");
+		SoundControl.Inst.PlaySound ("gameover");
 		// Blasts from below-left or below-right at random, so the wreck flips sideways.
 		var targetPosition = transform.position + explosionPositions [Random.Range(0, explosionPositions.Length)];
 		Explosion (targetPosition);
-		ReferenceSingleton<PlayControl>.Inst.AddScore (2);
+		PlayControl.Inst.AddScore (2);
 		// The wreck stays visible for 2 seconds before it returns to the pool.
 		RunUtil.RunAfter (this, 2f, () => {
 			Hide ();

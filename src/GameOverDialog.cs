@@ -10,7 +10,7 @@ public class GameOverDialog : Dialog {
     public override void OnShow(params object[] param) {
         base.OnShow(param);
 
-        var playScore = ReferenceSingleton<PlayControl>.Inst.Score;
+        var playScore = PlayControl.Inst.Score;
         if (playScore > GameUtil.GetBestScore()) {
             GameUtil.SetBestScore(playScore);
         }

@@ -76,30 +76,30 @@ public class PlayControl : ReferenceSingleton<PlayControl>
 		listPoolRocket = new ListPool<RocketControl>();
 		// Only one rocket can be in flight at a time.
 		listPoolRocket.Add (rocketPrefab, null, 1);
-		PersistentSingleton<Background>.Inst.Enable (false);
+		Background.Inst.Enable (false);
 	}
 
 	void Start()
 	{
-		PersistentSingleton<UiControl>.Inst.SwitchPageTransition<PlayPage> (() => {
+		UiControl.Inst.SwitchPageTransition<PlayPage> (() => {
 		});
-		PersistentSingleton<Admob>.Inst.LoadInterstitial ();
+		Admob.Inst.LoadInterstitial ();
 	}
 
 	public void Play()
 	{
 		RocketCount = GameUtil.GetTotalRocket ();
 		playState = PlayState.Play;
-		ReferenceSingleton<CarControl>.Inst.Play ();
-		ReferenceSingleton<WaveControl>.Inst.playing = true;
+		CarControl.Inst.Play ();
+		WaveControl.Inst.playing = true;
 
 		PlayCount++;
 		var max = 15;
 		// Per-count events fire only for the first 15 plays. PLAY_GAME is logged every time.
 		if (PlayCount <= max) {
-			PersistentSingleton<Analytic>.Inst.LogEventOnce ("PLAY_GAME_" + PlayCount);
+			Analytic.Inst.LogEventOnce ("PLAY_GAME_" + PlayCount);
 		}
-		PersistentSingleton<Analytic>.Inst.LogEvent ("PLAY_GAME");
+		Analytic.Inst.LogEvent ("PLAY_GAME");
 	}
 
 	public void AddScore(int plus)
@@ -119,8 +119,8 @@ public class PlayControl : ReferenceSingleton<PlayControl>
 			RunUtil.RunAfter (this, 0.75f, () => {
 				// Checked again after the delay, so a crash in the meantime cancels the speed-up.
 				if (playState == PlayState.Play) {
-					if (!ReferenceSingleton<CarControl>.Inst.IsMaxSpeed) {
-						ReferenceSingleton<CarControl>.Inst.IncreaseSpeed (5f, () => {
+					if (!CarControl.Inst.IsMaxSpeed) {
+						CarControl.Inst.IncreaseSpeed (5f, () => {
 
 						});
 						StartCoroutine(Common.BlinkText(PlayPage.speedUp, "Speed Up"));
@@ -139,24 +139,24 @@ public class PlayControl : ReferenceSingleton<PlayControl>
 			GameOver = true;
 			playState = PlayState.End;
 
-			PersistentSingleton<SoundControl>.Inst.StopBgm ();
+			SoundControl.Inst.StopBgm ();
 
-			ReferenceSingleton<CurvedControl>.Inst.playing = false;
-			ReferenceSingleton<WaveControl>.Inst.playing = false;
-			PersistentSingleton<SoundControl>.Inst.PlaySound ("gameover");
-			EventNotifier<PlayEvent>.Inst.Notify ("GAME_OVER");
-			PersistentSingleton<UiControl>.Inst.Flash ();
+			CurvedControl.Inst.playing = false;
+			WaveControl.Inst.playing = false;
+			SoundControl.Inst.PlaySound ("gameover");
+			PlayEvent.Inst.Notify ("GAME_OVER");
+			UiControl.Inst.Flash ();
 			RunUtil.RunAfter (this, 1.5f, () => {
 				// The first callback replays the Play scene and the second returns Home. Both show
 				// an interstitial first.
-				PersistentSingleton<UiControl>.Inst.ShowDialog<GameOverDialog> (() => {
-					PersistentSingleton<Admob>.Inst.ShowInterstitial ();
+				UiControl.Inst.ShowDialog<GameOverDialog> (() => {
+					Admob.Inst.ShowInterstitial ();
 					Scene.LoadScene ("Play");
-					PersistentSingleton<SoundControl>.Inst.PlayBgm("home");
+					SoundControl.Inst.PlayBgm("home");
 				}, () => {
-					PersistentSingleton<Admob>.Inst.ShowInterstitial ();
+					Admob.Inst.ShowInterstitial ();
 					Scene.LoadScene ("Home");
-					PersistentSingleton<SoundControl>.Inst.PlayBgm("home");
+					SoundControl.Inst.PlayBgm("home");
 				});
 			});
 
@@ -168,7 +168,7 @@ public class PlayControl : ReferenceSingleton<PlayControl>
 		if (RocketCount > 0) {
 			var rocket = listPoolRocket.FindOne ();
 			if (rocket != null) {
-				PersistentSingleton<SoundControl>.Inst.PlaySound ("shoot");
+				SoundControl.Inst.PlaySound ("shoot");
 				rocket.Shoot ();
 				// The button stays hidden until the rocket finishes, and comes back only if
 				// rockets remain.

@@ -12,14 +12,14 @@ public class PlayPage : Page {
 
     public override void OnShow(params object[] param) {
         base.OnShow(param);
-        ReferenceSingleton<PlayControl>.Inst.PlayPage = this;
+        PlayControl.Inst.PlayPage = this;
         SetScore(0);
         speedUp.text = "";
     }
 
     public override void OnFinishShow() {
         // The run starts once the page has come in.
-        ReferenceSingleton<PlayControl>.Inst.Play();
+        PlayControl.Inst.Play();
     }
 
     public void SetScore(int value) {
@@ -27,6 +27,6 @@ public class PlayPage : Page {
     }
 
     public void ClickRocket() {
-        ReferenceSingleton<PlayControl>.Inst.Shoot();
+        PlayControl.Inst.Shoot();
     }
 }

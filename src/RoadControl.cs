@@ -7,8 +7,8 @@ public class RoadControl : ReferenceSingleton<RoadControl>
 	void Update()
 	{
 		// The road stops at once on game over even though the car's speed value is kept.
-		if (ReferenceSingleton<PlayControl>.Inst.playState == PlayState.Play) {
-			patternLoop.speed = ReferenceSingleton<CarControl>.Inst.Speed;
+		if (PlayControl.Inst.playState == PlayState.Play) {
+			patternLoop.speed = CarControl.Inst.Speed;
 		} else {
 			patternLoop.speed = 0;
 		}

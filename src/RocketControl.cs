@@ -31,12 +31,12 @@ public class RocketControl : ObjectPool
 			rocket.Rotate (0f, 0f, 600f * Time.deltaTime);
 
 			// Flies at 1.3× the car's speed, so it always pulls ahead. It is recycled past z 100.
-			var speed = 1.3f * ReferenceSingleton<CarControl>.Inst.Speed;
+			var speed = 1.3f * CarControl.Inst.Speed;
 
 			transform.Translate (0, 0, speed * Time.deltaTime);
 			if (transform.position.z > 100f) {
 				Hide ();
-				ReferenceSingleton<PlayControl>.Inst.OnRocketFinish ();
+				PlayControl.Inst.OnRocketFinish ();
 			}
 		}
 	}
@@ -45,6 +45,6 @@ public class RocketControl : ObjectPool
 	{
 		Show ();
 		// Launched 3 units in front of the car, so it never touches the player.
-		transform.position = ReferenceSingleton<CarControl>.Inst.transform.position + new Vector3(0, 0, 3f);
+		transform.position = CarControl.Inst.transform.position + new Vector3(0, 0, 3f);
 	}
 }

@@ -15,6 +15,6 @@ public class UpdateCurvedVector : MonoBehaviour
 
 	void Update()
 	{
-		GameUtil.SetCurVect (meshRenderers, ReferenceSingleton<CurvedControl>.Inst.curVect);
+		GameUtil.SetCurVect (meshRenderers, CurvedControl.Inst.curVect);
 	}
 }

@@ -48,7 +48,7 @@ public class WaveControl : ReferenceSingleton<WaveControl>
 	{
 		listObject.RemoveAll ((o) => !o.IsVisible);
 		if (playing) {
-			distance += ReferenceSingleton<CarControl>.Inst.Speed * Time.deltaTime;
+			distance += CarControl.Inst.Speed * Time.deltaTime;
 			if (distance >= waveDistance) {
 				distance = 0;
 				StartWave ();
@@ -58,7 +58,7 @@ public class WaveControl : ReferenceSingleton<WaveControl>
 
 	private void StartWave()
 	{
-		var maxX = ReferenceSingleton<CarControl>.Inst.carTurn.maxX;
+		var maxX = CarControl.Inst.carTurn.maxX;
 		var lanes = new float[] { -maxX, 0f, maxX };
 		var enemyLane = Random.Range (0, lanes.Length);
 		var coinLane = (enemyLane + Random.Range (1, lanes.Length)) % lanes.Length;

@@ -29,9 +29,9 @@ public abstract class GameTest : IDisposable {
         Console.SetOut(console);
     }
 
-    protected static PlayControl Play => ReferenceSingleton<PlayControl>.Inst;
-    protected static CarControl Car => ReferenceSingleton<CarControl>.Inst;
-    protected static WaveControl Waves => ReferenceSingleton<WaveControl>.Inst;
+    protected static PlayControl Play => PlayControl.Inst;
+    protected static CarControl Car => CarControl.Inst;
+    protected static WaveControl Waves => WaveControl.Inst;
     protected static PlayPage Page => UiControl.Inst.GetPage<PlayPage>();
 
     /// <summary>

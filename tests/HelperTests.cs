@@ -149,12 +149,12 @@ public class HelperTests : GameTest {
     public void EventNotifierReachesOnlyThatNamesListeners() {
         var heard = "";
         Action a = () => heard += "a";
-        EventNotifier<PlayEvent>.Inst.AddListener("ONE", a);
-        EventNotifier<PlayEvent>.Inst.AddListener("TWO", () => heard += "b");
-        EventNotifier<PlayEvent>.Inst.Notify("ONE");
-        EventNotifier<PlayEvent>.Inst.RemoveListener("ONE", a);
-        EventNotifier<PlayEvent>.Inst.Notify("ONE");
-        EventNotifier<PlayEvent>.Inst.Notify("NONE");
+        PlayEvent.Inst.AddListener("ONE", a);
+        PlayEvent.Inst.AddListener("TWO", () => heard += "b");
+        PlayEvent.Inst.Notify("ONE");
+        PlayEvent.Inst.RemoveListener("ONE", a);
+        PlayEvent.Inst.Notify("ONE");
+        PlayEvent.Inst.Notify("NONE");
         Assert.Equal("a", heard);
     }
 }

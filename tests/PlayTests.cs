@@ -10,16 +10,16 @@ public class PlayTests : GameTest {
         SceneManager.LoadScene("Play");
         Host.Frame();
         Assert.Equal(PlayState.Ready, Play.playState);
-        Assert.False(PersistentSingleton<Background>.Inst.gameObject.activeSelf);
+        Assert.False(Background.Inst.gameObject.activeSelf);
         Assert.Single(RocketPool().AvailableList());
 
         Host.Run(0.5f);
         Assert.Equal(PlayState.Play, Play.playState);
         Assert.Equal(3, Play.RocketCount);
-        Assert.False(ReferenceSingleton<CurvedControl>.Inst.playing);
+        Assert.False(CurvedControl.Inst.playing);
         Host.Run(1f);
         Assert.Equal(40f, Car.Speed);
-        Assert.True(ReferenceSingleton<CurvedControl>.Inst.playing);
+        Assert.True(CurvedControl.Inst.playing);
         Assert.True(Waves.playing);
         Assert.Equal(1, Count("Analytic: PLAY_GAME_1"));
         Assert.Equal(1, Count("Analytic: PLAY_GAME"));
@@ -60,7 +60,7 @@ public class PlayTests : GameTest {
         var field = typeof(PatternLoop).GetField("patternArray", BindingFlags.NonPublic | BindingFlags.Instance);
         SceneManager.LoadScene("Play");
         Host.Frame();
-        var loop = ReferenceSingleton<RoadControl>.Inst.patternLoop;
+        var loop = RoadControl.Inst.patternLoop;
         var tiles = (GameObject[])field.GetValue(loop);
         var first = tiles[0];
         Host.Frame();
@@ -78,16 +78,16 @@ public class PlayTests : GameTest {
             Assert.Equal(tiles[i - 1].transform.position.z + loop.patternLength, tiles[i].transform.position.z, 0.01);
         }
 
-        var curve = ReferenceSingleton<CurvedControl>.Inst.curVect;
+        var curve = CurvedControl.Inst.curVect;
         Host.Frame();
-        Assert.NotEqual(curve.x, ReferenceSingleton<CurvedControl>.Inst.curVect.x);
+        Assert.NotEqual(curve.x, CurvedControl.Inst.curVect.x);
         var rocket = RocketPool().FindOne();
         var enemy = Free<EnemyControl>();
         enemy.StartWave(new Vector3(2.5f, 0, 90f));
         var coin = Free<CoinControl>();
         coin.StartWave(new Vector3(-2.5f, 0, 90f));
         PlayScene.Fire();
-        curve = ReferenceSingleton<CurvedControl>.Inst.curVect;
+        curve = CurvedControl.Inst.curVect;
         foreach (var owner in new Component[] { Car, rocket, enemy, coin }) {
             var renderers = owner.GetComponentsInChildren<MeshRenderer>().Where(r => r.enabled);
             Assert.NotEmpty(renderers);
@@ -202,7 +202,7 @@ public class PlayTests : GameTest {
     public void ACrashEndsTheRunOnceAndOkReplays() {
         var gameOvers = 0;
         System.Action onGameOver = () => gameOvers++;
-        EventNotifier<PlayEvent>.Inst.AddListener("GAME_OVER", onGameOver);
+        PlayEvent.Inst.AddListener("GAME_OVER", onGameOver);
         StartRun();
         Collect(2);
         var enemy = Free<EnemyControl>();
@@ -211,12 +211,12 @@ public class PlayTests : GameTest {
         Assert.Equal(PlayState.End, Play.playState);
         Assert.True(enemy.IsExplosion);
         Assert.NotEqual(Vector3.zero, Car.GetComponent<Rigidbody>().velocity);
-        Assert.False(ReferenceSingleton<CurvedControl>.Inst.playing);
+        Assert.False(CurvedControl.Inst.playing);
         Assert.False(Waves.playing);
         Assert.True(UiControl.Inst.white.enabled);
         Free<EnemyControl>().StartWave(Car.transform.position);
         Host.Run(2f);
-        EventNotifier<PlayEvent>.Inst.RemoveListener("GAME_OVER", onGameOver);
+        PlayEvent.Inst.RemoveListener("GAME_OVER", onGameOver);
         Assert.Equal(1, gameOvers);
         Assert.Equal(1, Count("[audio] gameover"));
         Assert.False(UiControl.Inst.white.enabled);
@@ -265,7 +265,7 @@ public class PlayTests : GameTest {
 
     [Fact]
     public void InterstitialsShowEveryThirdGameOverOncePerLoad() {
-        var admob = PersistentSingleton<Admob>.Inst;
+        var admob = Admob.Inst;
         var shown = new System.Collections.Generic.List<int>();
         for (var end = 0; end < 7; end++) {
             if (end <= 3) admob.LoadInterstitial();
@@ -279,7 +279,7 @@ public class PlayTests : GameTest {
 
     [Fact]
     public void AOnceEventIsLoggedOnlyTheFirstTimeEver() {
-        var analytic = PersistentSingleton<Analytic>.Inst;
+        var analytic = Analytic.Inst;
         analytic.LogEventOnce("FIRST");
         analytic.LogEventOnce("FIRST");
         analytic.LogEvent("EVERY");

@@ -96,7 +96,7 @@ public class ScreenTests : GameTest {
         button.onClick = new UnityEngine.UI.Button.ButtonClickedEvent();
         var clicks = 0;
         button.onClick.AddListener(() => clicks++);
-        Assert.NotNull(PersistentSingleton<SoundControl>.Inst);
+        Assert.NotNull(SoundControl.Inst);
         var data = new PointerEventData(UiControl.Inst.eventSystem);
         button.OnPointerDown(data);
         button.OnPointerDown(data);
