@@ -33,7 +33,7 @@ public static class Common
 	public static GameObject AddChild(GameObject prefab, Transform parent, Vector3 position,
 		Vector3 euler, Vector3 scale)
 	{
-		var go = UnityEngine.Object.Instantiate (prefab) as GameObject;
+		var go = UnityEngine.Object.Instantiate (prefab);
 		go.transform.SetParent (parent);
 		go.transform.localPosition = position;
 		go.transform.localEulerAngles = euler;

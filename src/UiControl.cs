@@ -67,9 +67,7 @@ public class UiControl : PersistentSingleton<UiControl> {
         // Input stays off until the entrance animation ends, so nothing can be clicked mid-tween.
         EnableEventSystem(false);
 
-        GetObject<T>("Dialog", dialogParent, (T obj) => {
-            var dialog = (Dialog)obj;
-
+        GetObject<T>("Dialog", dialogParent, (T dialog) => {
             dialog.OnShow(param);
             dialog.okCallback = okCallback;
             dialog.cancelCallback = cancelCallback;
@@ -264,8 +262,7 @@ public class UiControl : PersistentSingleton<UiControl> {
         HidePage(CurrentPage, transition, () => {
             ActionUtil.Call(midCallback);
             
-            GetObject<T>("Page", pageParent, (T obj) => {
-                var page = (Page)obj;
+            GetObject<T>("Page", pageParent, (T page) => {
                 page.OnShow(param);
                 ShowPage(page, transition, () => {});
             });
@@ -310,8 +307,7 @@ public class UiControl : PersistentSingleton<UiControl> {
         if (CurrentPage != null) {
             try {
                 // The as cast yields null for the wrong type instead of throwing.
-                var result = (T)(CurrentPage as T);
-                return result;
+                return CurrentPage as T;
             } catch (InvalidCastException e) {
                 return null;
             }
@@ -356,15 +352,14 @@ public class UiControl : PersistentSingleton<UiControl> {
         if (!layerDict.ContainsKey(key)) {
             layerDict.Add(key, null);
             EnableEventSystem(false);
-            GetObject<T>("Layer", layerParent, (T obj) => {
+            GetObject<T>("Layer", layerParent, (T layer) => {
                 // A layer hidden while it was loading, or loaded twice, is dropped.
                 if (!layerDict.ContainsKey(key) || layerDict[key] != null) {
-                    Destroy(obj.gameObject);
+                    Destroy(layer.gameObject);
                     EnableEventSystem(true);
                     return;
                 }
-                obj.GetComponent<RectTransform>().anchoredPosition = Vector2.zero;
-                var layer = (Layer)obj;
+                layer.GetComponent<RectTransform>().anchoredPosition = Vector2.zero;
                 layerDict[key] = layer;
                 layer.OnShow(param);
                 EnableEventSystem(true);
