@@ -99,7 +99,7 @@ public class PlayControl : ReferenceSingleton<PlayControl>
 		if (PlayCount <= max) {
 			Analytic.Inst.LogEventOnce ("PLAY_GAME_" + PlayCount);
 		}
-		Analytic.Inst.LogEvent ("PLAY_GAME");
+		Analytic.Inst.LogEvent (EventLogDefine.PLAY_GAME);
 	}
 
 	public void AddScore(int plus)
